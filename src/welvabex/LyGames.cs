@@ -222,8 +222,8 @@ namespace welvabex
         /// <param name="onJumpReturnCallback">On jump return callback.</param>
         public static bool openComment(OnJumpReturnCallback onJumpReturnCallback)
         {
-            s_onJumpReturnCallback = onJumpReturnCallback;
-            return LyGames_c.Welvabex_Games_openComment(s_COnJumpReturnCallback);
+            s_onOpenCommentReturnCallback = onJumpReturnCallback;
+            return LyGames_c.Welvabex_Games_openComment(s_COnOpenCommentReturnCallback);
         }
         
         /// <summary>

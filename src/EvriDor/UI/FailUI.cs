@@ -10,6 +10,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using Rect = UnityEngine.Rect;
 using welvabex;
 using EvriDor.Managers;
 

@@ -5,6 +5,7 @@ using PathologicalGames;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Rect = UnityEngine.Rect;
 using EvriDor.Managers;
 using EvriDor.Modules;
 using EvriDor.Tools;
@@ -73,6 +74,7 @@ namespace EvriDor.UI
             }
 
             InitializeUiEffect();
+            SetBgMatColor();
             //更新签到开关
             StartCoroutine("MonitorSignInStatus");
 

@@ -3,6 +3,7 @@ using welvabex;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Rect = UnityEngine.Rect;
 using EvriDor.Managers;
 using EvriDor.Tools;
 
