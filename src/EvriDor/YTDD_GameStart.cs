@@ -170,6 +170,9 @@ namespace EvriDor
             winUI.denyButton.onClick.AddListener(winUI.DenyRating);
             winUI.acceptButton.onClick.AddListener(winUI.AcceptRating);
             winUI.commentTip.SetActive(false);
+            winUI.winImage.gameObject.SetActive(false);
+            winUI.endUI_Story.SetActive(false);
+            winUI.AdsBtn.SetActive(false);
 
             // 复活界面
             YTDD_RevivePanel revivePanel = Make<YTDD_RevivePanel>("RevivePanel", levelUI.transform);
@@ -362,6 +365,7 @@ namespace EvriDor
             rankUI.rankList = Make<RectTransform>("rankList", rankUI.transform);
             YTDD_RankListItem userRank = Make<YTDD_RankListItem>("userRankWindow", rankUI.transform);
             FillRankListItem(userRank);
+            userRank.EnableCrownRank(false);
             rankUI.userRankWindow = userRank.gameObject;
             Make<Button>("closeBtn", rankUI.transform).onClick.AddListener(() => rankUI.gameObject.SetActive(false));
             return rankUI;

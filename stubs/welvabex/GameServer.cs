@@ -20,7 +20,7 @@ namespace welvabex
         public string headImgUrl = "0";
         public string score_week = "";
         public string weekDate = "";        // 周最高分所在那一周的周一
-        public string score_all = "";
+        public string score_all = "0";
         public Dictionary<int, int> goods = new Dictionary<int, int> { { 1001, 0 } };
         public string lastSignDate = "";
         public int signNum;
