@@ -1,3 +1,5 @@
+using UnityEngine;
+using welvabex;
 using Xunit;
 
 namespace Game.Tests
@@ -15,6 +17,32 @@ namespace Game.Tests
             Assert.Contains("[audio] BgMusic plays Sounds/BgMusicMenu", Log);
             Assert.True(Shown("MainUI/SignInUI"));
             Assert.DoesNotContain("[error]", Log);
+        }
+
+        // Job 20: MainUI is pulled in by the safe insets, its background pushed out by them
+        [Fact]
+        public void SafeAreaFitting()
+        {
+            WelvabexSettings.Insets insets = SdkLoader.settings.safeInsets;
+            insets.left = insets.right = 12;
+            StartGame();
+            RectTransform main = Find("MainUI").GetComponent<RectTransform>();
+            RectTransform background = Find("MainUI/Background").GetComponent<RectTransform>();
+            Assert.Equal(new Vector2(-50 + 12, -50 + 34), main.offsetMin);
+            Assert.Equal(new Vector2(50 - 12, 50 - 44), main.offsetMax);
+            Assert.Equal(new Vector2(-50 - 12, -50 - 34), background.offsetMin);
+            Assert.Equal(new Vector2(50 + 12, 50 + 44), background.offsetMax);
+        }
+
+        // Job 21: the background's gradient takes the current level's colours
+        [Fact]
+        public void GradientColoursByLevel()
+        {
+            PlayerPrefs.SetInt("CurrentLevelID", 2);
+            StartGame();
+            Material material = Find("MainUI/Background").GetComponent<UnityEngine.UI.RawImage>().material;
+            Assert.Equal(new Color(0.98f, 0.69f, 0.42f), material.GetColor("_TopColor"));
+            Assert.Equal(new Color(0.85f, 0.26f, 0.38f), material.GetColor("_BottomColor"));
         }
     }
 }
