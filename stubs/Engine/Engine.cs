@@ -115,31 +115,25 @@ namespace UnityEngine
 
     public static class Time
     {
-        internal static double t, ut, rt;       // game, unscaled and real time
+        internal static double t, rt;           // game and real time
         public static float timeScale = 1f;
 
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static int frameCount { get; private set; }
-        public static float time => (float)t;
-        public static float unscaledTime => (float)ut;
-        public static float realtimeSinceStartup => (float)rt;
 
         internal static void Tick(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = dt;
             deltaTime = dt * timeScale;
             t += deltaTime;
-            ut += dt;
             rt += dt;
         }
 
         // Real time and the frame count go on: waits of kept objects count on them.
         internal static void Reset()
         {
-            t = ut = 0;
-            deltaTime = unscaledDeltaTime = 0;
+            t = 0;
+            deltaTime = 0;
             timeScale = 1f;
         }
     }
