@@ -61,7 +61,7 @@ namespace Game.Tests
             }
         }
 
-        // Job 4: without a video the button is off once today's free spin is used, on again the next day
+        // Job 4: the day's first sign leads to the wheel while today's free spin is left; without a video the button is off once it is used
         [Theory]
         [InlineData(0, false)]
         [InlineData(-1, true)]
@@ -71,8 +71,12 @@ namespace Game.Tests
             PlayerPrefs.SetInt("Year", last.Year);
             PlayerPrefs.SetInt("Month", last.Month);
             PlayerPrefs.SetInt("Day", last.Day);
+            PlayerPrefs.SetInt("LotteryFrequency", 0);
             SdkLoader.settings.ads = "off";
             StartGame();
+            Click("MainUI/SignInUI/signInButton");
+            Wait(3);
+            Assert.Equal(free, Shown(Wheel));
             Click("MainUI/roundBtn");
             Assert.Equal(free, Find(Wheel + "/lotteryBtn").GetComponent<Button>().interactable);
         }

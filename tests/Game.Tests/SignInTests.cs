@@ -52,7 +52,7 @@ namespace Game.Tests
             Assert.DoesNotContain("[error]", Log);
         }
 
-        // Job 2: the streak goes on day after day; a gap or a full week (day 8) starts it again
+        // Job 2: the streak goes on day after day; a gap or a full week (day 8) starts it again; day 7 keeps its seven ticks
         [Theory]
         [InlineData(1, 1, 1, 20)]
         [InlineData(1, 2, 0, 10)]
@@ -67,6 +67,9 @@ namespace Game.Tests
             Click("MainUI/SignInUI/signInButton");
             Wait(3);
             Assert.Equal(reward, Diamonds);
+            Click("MainUI/RoundUI/closeBtn");
+            Click("MainUI/signInBtn");
+            Assert.Equal(ticks + 1, Ticks());
             Assert.DoesNotContain("[error]", Log);
         }
 

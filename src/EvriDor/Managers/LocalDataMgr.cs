@@ -9,6 +9,14 @@ namespace EvriDor.Managers
     {
         private const string DateFormat = "yyyy-MM-dd HH:mm:ss";
 
+        // 开始游戏时：上次抽奖不是今天，今天的免费抽奖还在
+        private void Awake()
+        {
+            DateTime now = DateTime.Now;
+            bool spunToday = PlayerPrefs.GetInt("Year") == now.Year && PlayerPrefs.GetInt("Month") == now.Month && PlayerPrefs.GetInt("Day") == now.Day;
+            PlayerPrefs.SetInt("LotteryFrequency", spunToday ? 0 : 1);
+        }
+
         // 看视频或抽奖解锁的皮肤限时一天
         public void SetVideoSkinTime(string skin)
         {

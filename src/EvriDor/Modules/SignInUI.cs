@@ -1,6 +1,6 @@
 /***
  * 每日签到界面
- * 每天只能签一次。连续签到满7天，或距离上次签到间隔超过一天时，重置连续签到次数。
+ * 每天只能签一次。连续签到满7天后的下一次签到前，或距离上次签到间隔超过一天时，重置连续签到次数。
  */
 using System.Collections;
 using DG.Tweening;
@@ -80,7 +80,7 @@ namespace EvriDor.Modules
                 Debug.Log("Can't acquire continuous signTimes! SignIn forbidden.");
                 return;
             }
-            if (continuousSignTimes >= 7)
+            if (continuousSignTimes >= 7 && GameSign.isNeedSign(Tools.Tools.mode_id))
             {
                 //签到次数重置为0，并重新获取当前已签到次数
                 GameSign.resetSignNum(Tools.Tools.mode_id);
