@@ -29,6 +29,7 @@ namespace welvabex
     internal static class GameServer
     {
         private static Dictionary<string, UserRecord> s_records;
+        private static Dictionary<int, UserInfo> s_infos = new Dictionary<int, UserInfo>();
 
         private static string file
         {
@@ -41,6 +42,7 @@ namespace welvabex
             s_records = file != null && File.Exists(file)
                 ? JsonSerializer.Deserialize<Dictionary<string, UserRecord>>(File.ReadAllText(file), SdkLoader.json)
                 : new Dictionary<string, UserRecord>();
+            s_infos.Clear();
         }
 
         internal static void save()
@@ -65,6 +67,24 @@ namespace welvabex
                 s_records[key] = record = new UserRecord();
             }
             return record;
+        }
+
+        // 本机用户在该模式的用户信息：同一个对象，随记录更新，如 SDK 里已登录的用户
+        internal static UserInfo info(int modeId)
+        {
+            UserRecord record = self(modeId);
+            UserInfo info;
+            if (!s_infos.TryGetValue(modeId, out info))
+            {
+                s_infos[modeId] = info = new UserInfo();
+            }
+            info.userId = SdkLoader.settings.userId;
+            info.userName = record.userName;
+            info.sex = record.sex;
+            info.headImgUrl = record.headImgUrl;
+            info.score_week = weekScore(record);
+            info.score_all = record.score_all;
+            return info;
         }
 
         internal static string date(DateTime day)
@@ -95,16 +115,7 @@ namespace welvabex
 
         public static UserInfo getSelfInfo(int modeId)
         {
-            UserRecord record = GameServer.self(modeId);
-            return new UserInfo
-            {
-                userId = SdkLoader.settings.userId,
-                userName = record.userName,
-                sex = record.sex,
-                headImgUrl = record.headImgUrl,
-                score_week = GameServer.weekScore(record),
-                score_all = record.score_all
-            };
+            return GameServer.info(modeId);
         }
 
         // 保存名字、性别和头像；0 成功
@@ -117,6 +128,7 @@ namespace welvabex
                 record.sex = info.sex;
                 record.headImgUrl = info.headImgUrl;
                 GameServer.save();
+                GameServer.info(modeId);
                 LyThread.runOnAppMainThread(() => callback(0));
             });
         }
@@ -142,6 +154,7 @@ namespace welvabex
                         record.score_all = value.ToString();
                     }
                     GameServer.save();
+                    GameServer.info(modeId);
                     retcode = 0;
                 }
                 LyThread.runOnAppMainThread(() => callback(retcode));

@@ -97,7 +97,7 @@ namespace Game.Tests
             Assert.False(Shown("LevelUI/FailUI/BtnLayout/shareBtn"));
         }
 
-        // Job 16: the Infinite result: top three of the week, the score sent, the full ranking
+        // Job 16: the Infinite result: top three of the week, the score sent, the full ranking with the own row's new score
         [Fact]
         public void InfiniteResultShowsTopThreeAndSendsScore()
         {
@@ -112,6 +112,8 @@ namespace Game.Tests
 
             Click("LevelUI/FailUI/infinEnd/BtnLayout/showAllRankBtn");
             Assert.True(Shown("RankUI"));
+            Assert.Equal("1", TextOf("RankUI/userRankWindow/numRank"));
+            Assert.Equal("1000", TextOf("RankUI/userRankWindow/userScore"));
 
             // a second result replaces the rows, the player now first
             Find("LevelUI/FailUI").SetActive(false);

@@ -29,8 +29,6 @@ namespace EvriDor.Managers
         public void OnNormal()
         {
             CurGameState = GameState.Normal;
-            // 重新读取用户信息，上一局提交的分数也能看到
-            YTDD_GlobalManager.Instance.dataMgr.UserInfo = GameRank.getSelfInfo(Tools.Tools.mode_id);
         }
 
         /* 按当前模式开始新的一局 */
@@ -42,7 +40,6 @@ namespace EvriDor.Managers
             glbMgr.PlayerIniTime = 0;
             glbMgr.playerScript.IsLevelPass = false;
             glbMgr.playerScript.CurrentCollectedDiamond = 0;
-            glbMgr.dataMgr.UserInfo = GameRank.getSelfInfo(Tools.Tools.mode_id);
 
             LevelUI levelUI = glbMgr.resMgr.levelUIGO.GetComponent<LevelUI>();
             levelUI.pauseUI.gameObject.SetActive(false);
