@@ -47,6 +47,14 @@ public static class Program
             {
                 Console.WriteLine("error: " + e.Message);
             }
+            // The logo scene is not part of this code: the host shows it, and it hands on to the game
+            if (SceneManager.loadedScene != null)
+            {
+                Console.WriteLine("[scene] " + SceneManager.loadedScene + " shown, the game starts again");
+                SceneManager.loadedScene = null;
+                YTDD_GameStart.Run();
+                Engine.Advance(CommandTime);
+            }
         }
     }
 

@@ -16,6 +16,7 @@ namespace UnityEngine
         internal static List<GameObject> roots = new List<GameObject>();        // scene roots, in creation order
         internal static List<MonoBehaviour> live = new List<MonoBehaviour>();   // between OnEnable and OnDisable
         internal static List<Coroutine> routines = new List<Coroutine>();
+        internal static bool sceneLoading;                                      // SceneManager.LoadScene this frame
 
         #region Host hooks
 
@@ -32,14 +33,7 @@ namespace UnityEngine
         // A fresh scene: objects not kept by DontDestroyOnLoad are destroyed, the rest starts over.
         public static void Reset()
         {
-            GameObject[] all = roots.ToArray();
-            for (int i = all.Length - 1; i >= 0; i--)
-            {
-                if (!all[i].keep)
-                {
-                    Object.Destroy(all[i]);
-                }
-            }
+            UnloadScene();
             Application.persistentDataPath = null;
             Application.platform = RuntimePlatform.LinuxPlayer;
             Application.quitRequested = false;
@@ -48,9 +42,6 @@ namespace UnityEngine
             routines.ForEach(co => co.until -= Time.t);
             Time.Reset();
             Input.Clear();
-            DG.Tweening.DOTween.Clear();
-            Timers.TimersManager.Instance.Clear();
-            PathologicalGames.PoolManager.Pools.Clear();
             Random.InitState(0);
         }
 
@@ -74,6 +65,27 @@ namespace UnityEngine
             DG.Tweening.DOTween.Tick(Time.deltaTime);
             Timers.TimersManager.Instance.Tick();
             Input.Clear();
+            if (sceneLoading)
+            {
+                UnloadScene();
+            }
+        }
+
+        // The scene's objects not kept by DontDestroyOnLoad are destroyed, and its pools, tweens and timers go.
+        private static void UnloadScene()
+        {
+            sceneLoading = false;
+            GameObject[] all = roots.ToArray();
+            for (int i = all.Length - 1; i >= 0; i--)
+            {
+                if (!all[i].keep)
+                {
+                    Object.Destroy(all[i]);
+                }
+            }
+            DG.Tweening.DOTween.Clear();
+            Timers.TimersManager.Instance.Clear();
+            PathologicalGames.PoolManager.Pools.Clear();
         }
 
         // Brings every behaviour of the object and its active children to the object's state.

@@ -152,10 +152,11 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() => new Scene();
 
-        // Recorded for the host; the scene itself stays.
+        // Recorded for the host; the current scene is unloaded at the end of the frame, as Unity does.
         public static void LoadScene(string sceneName)
         {
             loadedScene = sceneName;
+            Engine.sceneLoading = true;
             Debug.Log("[scene] LoadScene " + sceneName);
         }
     }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using welvabex;
 using EvriDor.UI;
@@ -158,13 +159,27 @@ namespace Game.Tests
             Assert.False(Shown("MainUI/videoShareBtn"));
         }
 
-        // Job 12: the return button loads the logo scene
+        // Job 12: the return button leaves the scene for the logo scene, which starts the menu again once
         [Fact]
         public void ReturnLoadsLogoScene()
         {
             StartGame();
             Click("MainUI/ReturnBtn");
             Assert.Contains("[scene] LoadScene LogoScene", Log);
+            Assert.Empty(SceneManager.GetActiveScene().GetRootGameObjects());
+
+            StartGame();
+            GameObject[] roots = SceneManager.GetActiveScene().GetRootGameObjects();
+            foreach (string name in new[] { "Managers", "MainUI", "LevelUI", "RankUI" })
+            {
+                Assert.Single(roots, root => root.name == name);
+            }
+            Assert.Equal(2, Log.Split("plays Sounds/BgMusicMenu").Length - 1);
+            Assert.True(Shown("MainUI/SignInUI"));
+            Click("MainUI/SignInUI/closeButton");
+            Click("MainUI/settingBtn");
+            Assert.True(Shown("MainUI/SettingUI"));
+            Assert.DoesNotContain("[error]", Log);
         }
 
         // Job 22: SwitchUI's arrows hide while dragging and come back after
