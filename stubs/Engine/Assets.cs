@@ -1,7 +1,8 @@
 /*
  * Stand-in of Unity's assets and the components that show or play them. There is no art here:
  * Resources.Load gives a blank placeholder named after its path, WWW a blank texture named after
- * its url. Materials keep colours by property name; AudioSource logs what it plays.
+ * its url. Materials keep colours by property name; AudioSource logs what it plays, and a clip
+ * that does not loop ends after its length.
  */
 using System;
 using System.Collections.Generic;
@@ -103,24 +104,33 @@ namespace UnityEngine
 
     public class ParticleSystem : Component { }
 
-    public class AudioClip : Object { }
+    // A blank placeholder: a few seconds of silence.
+    public class AudioClip : Object
+    {
+        public float length => 3f;
+    }
 
     public class AudioSource : Component
     {
         public AudioClip clip;
         public bool loop;
         public float volume = 1f;
-        public bool isPlaying { get; private set; }
+        private bool playing;
+        private double endsAt;                  // in unscaled time, as Unity's audio
+
+        // A clip that does not loop ends once its length has passed.
+        public bool isPlaying => playing && (loop || Time.rt < endsAt);
 
         public void Play()
         {
-            isPlaying = true;
+            playing = true;
+            endsAt = Time.rt + (clip == null ? 0 : clip.length);
             Debug.Log("[audio] " + name + " plays " + (clip == null ? "nothing" : clip.name) + " loop=" + loop + " volume=" + volume.ToString(CultureInfo.InvariantCulture));
         }
 
         public void Stop()
         {
-            isPlaying = false;
+            playing = false;
             Debug.Log("[audio] " + name + " stops");
         }
     }

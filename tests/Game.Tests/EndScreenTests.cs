@@ -153,7 +153,10 @@ namespace Game.Tests
             Assert.False(Shown("LevelUI/WinUI"));
             Assert.Equal(2, Log.Split("Round starts").Length - 1);
 
+            // the second round's end plays the music again once the first has ended
+            Wait(3);
             Open("LevelUI/WinUI");
+            Assert.Equal(2, Log.Split("plays Sounds/GameWinNormal").Length - 1);
             Click("LevelUI/WinUI/BtnLayout/closeBtn");
             Assert.False(Shown("LevelUI"));
             Assert.True(Shown("MainUI"));
