@@ -175,11 +175,12 @@ namespace Game.Tests
             Assert.Equal("0", TextOf("LevelUI/RevivePanel/txtJiShi"));
         }
 
-        // Job 18: the revive buttons by diamonds (50) and video readiness
+        // Job 18: the revive buttons by diamonds (50) and video readiness; neither without both
         [Theory]
         [InlineData(50, "on", true, true)]
         [InlineData(50, "off", true, false)]
         [InlineData(49, "on", false, true)]
+        [InlineData(0, "off", false, false)]
         public void ReviveButtonsByDiamondsAndVideo(int diamonds, string ads, bool confirm, bool video)
         {
             SdkLoader.settings.ads = ads;
@@ -194,6 +195,28 @@ namespace Game.Tests
 
             Assert.Equal(confirm, Shown("LevelUI/RevivePanel/ConfirmButton"));
             Assert.Equal(video, Shown("LevelUI/RevivePanel/videoResButton"));
+        }
+
+        // Job 18: 50 diamonds or a whole video revive and the round goes on; a video closed early leaves the countdown
+        [Theory]
+        [InlineData("ConfirmButton", "on", 0, true)]
+        [InlineData("videoResButton", "on", 50, true)]
+        [InlineData("videoResButton", "skip", 50, false)]
+        public void ReviveByDiamondsOrVideo(string button, string ads, int diamondsLeft, bool revived)
+        {
+            SdkLoader.settings.ads = ads;
+            GameRank.addSelfGoods(EvriDor.Tools.Tools.mode_id, 1001, 50, 0);
+            StartRound("classicalBtn");
+            Open("LevelUI/RevivePanel");
+            Click("LevelUI/RevivePanel/" + button);
+
+            Assert.Equal(diamondsLeft, Diamonds);
+            Assert.Equal(button == "videoResButton", Log.Contains("[ad] level_fail_vedio shown"));
+            Assert.Equal(!revived, Shown("LevelUI/RevivePanel"));
+            Assert.Equal(revived, Log.Contains("Round revived"));
+            Assert.Equal(YTDD_GameController.GameState.Play, State);
+            Wait(1);
+            Assert.Equal(revived ? "10" : "9", TextOf("LevelUI/RevivePanel/txtJiShi"));
         }
 
         // Job 19: the Story opening shows three images over time, then play goes on

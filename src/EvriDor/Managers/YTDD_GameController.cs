@@ -61,6 +61,32 @@ namespace EvriDor.Managers
             CurGameState = GameState.Play;
         }
 
+        /* 复活：花50钻石 */
+        public void OnReviveByDiamond()
+        {
+            GameRank.addSelfGoods(Tools.Tools.mode_id, 1001, -50, 0);
+            OnRevive("50 diamonds");
+        }
+
+        /* 复活：看完视频才复活，提前关闭则继续倒计时 */
+        public void OnReviveByVideo()
+        {
+            LyAds.openAd("level_fail_vedio", null, isReward =>
+            {
+                if (isReward)
+                {
+                    OnRevive("video");
+                }
+            });
+        }
+
+        private void OnRevive(string by)
+        {
+            YTDD_GlobalManager.Instance.resMgr.levelUIGO.GetComponent<LevelUI>().revivePanel.gameObject.SetActive(false);
+            OnPlayGame();
+            Debug.Log("Round revived: " + by);
+        }
+
         public void OnGameEnd()
         {
             CurGameState = GameState.End;
