@@ -11,6 +11,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using EvriDor;
 using EvriDor.Managers;
+using EvriDor.UI;
 
 public static class Program
 {
@@ -94,6 +95,15 @@ public static class Program
                 break;
             case "round":
                 SetRound(words);
+                break;
+            case "combine":
+                YTDD_CutSceneController cutScene = YTDD_GlobalManager.Instance.resMgr.levelUIGO.GetComponent<LevelUI>().cutScene;
+                if (!cutScene.gameObject.activeInHierarchy)
+                {
+                    Console.WriteLine("no round is being played");
+                    return;
+                }
+                cutScene.PlayCombineCutScene();
                 break;
             case "click":
             case "type":

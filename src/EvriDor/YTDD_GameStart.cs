@@ -195,9 +195,11 @@ namespace EvriDor
             for (int i = 0; i < cutScene.openingCutScenes.Length; i++)
             {
                 cutScene.openingCutScenes[i] = Make<RawImage>("opening_" + (i + 1), cutScene.transform);
+                cutScene.openingCutScenes[i].texture = Resources.Load<Texture>("UI/opening_" + (i + 1));
                 cutScene.openingCutScenes[i].gameObject.SetActive(false);
             }
             cutScene.combineCutScene = Make<RawImage>("combine", cutScene.transform);
+            cutScene.combineCutScene.texture = Resources.Load<Texture>("UI/combine");
             cutScene.combineCutScene.gameObject.SetActive(false);
             cutScene.skipText = Make<Text>("skipText", cutScene.transform);
             cutScene.skipText.text = "点击屏幕跳过";
