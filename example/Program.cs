@@ -200,6 +200,12 @@ public static class Program
         }
         glbMgr.playerScript.CurrentCollectedDiamond = diamonds;
         glbMgr.playerScript.IsLevelPass = values[1] == "pass";
+        // A passed Classic level is recorded: the highest level passed, and the next level is the current one
+        if (glbMgr.gameCtrl.CurrentGameMode == YTDD_GameController.GameMode.Classic && glbMgr.playerScript.IsLevelPass)
+        {
+            PlayerPrefs.SetInt("HighestLevel", Math.Max(PlayerPrefs.GetInt("HighestLevel"), glbMgr.dataMgr.CurrentLevelID));
+            glbMgr.dataMgr.CurrentLevelID++;
+        }
     }
 
     private static bool Refuse(string message)
