@@ -122,6 +122,9 @@ public class WinUI : MonoBehaviour {
 
         if (glbMgr.playerScript.IsLevelPass) {
             statusImage.texture = endImages_Story[0];
+            // A win shows no ad: the button of an earlier failure is hidden and the row moves up.
+            AdsBtn.SetActive(false);
+            BtnLayout.GetComponent<RectTransform>().anchoredPosition = BtnLayoutTopPos.GetComponent<RectTransform>().anchoredPosition;
         } else {
             statusImage.texture = endImages_Story[1];
 
@@ -183,6 +186,8 @@ public class WinUI : MonoBehaviour {
         adsButton.onClick.AddListener(() => {
             iNativeAdData.onClicked();
         });
+        iconFile.Dispose();
+        logoFile.Dispose();
     }
 
     private void SetRandomWinSprite() {

@@ -1,6 +1,6 @@
 /*
- * Pulls this RectTransform's edges inward by the safe insets from welvabex, once in Start: left and
- * top are taken off offsetMax, right and bottom are added to offsetMin.
+ * Pulls this RectTransform's edges inward by the safe insets from welvabex, once in Start: right and
+ * top are taken off offsetMax, left and bottom are added to offsetMin.
  */
 using UnityEngine;
 
@@ -22,7 +22,7 @@ public class YTDD_FitSafeArea : MonoBehaviour {
 
         // 适配刘海屏
         welvabex.Rect safeInsets = welvabex.LyGames.getSafeInsets();
-        _selfRect.offsetMax -= new Vector2(safeInsets.left, safeInsets.top);
-        _selfRect.offsetMin += new Vector2(safeInsets.right, safeInsets.bottom);
+        _selfRect.offsetMax -= new Vector2(safeInsets.right, safeInsets.top);
+        _selfRect.offsetMin += new Vector2(safeInsets.left, safeInsets.bottom);
     }
 }

@@ -1,6 +1,6 @@
 /*
  * Mirror of YTDD_FitSafeArea: in Start it pushes this RectTransform's edges outward by the safe
- * insets, adding left and top to offsetMax and taking right and bottom off offsetMin.
+ * insets, adding right and top to offsetMax and taking left and bottom off offsetMin.
  */
 using UnityEngine;
 
@@ -22,8 +22,8 @@ public class YTDD_OutFitSafeArea : MonoBehaviour {
 
         // 适配刘海屏
         welvabex.Rect safeInsets = welvabex.LyGames.getSafeInsets();
-        _selfRect.offsetMax += new Vector2(safeInsets.left, safeInsets.top);
-        _selfRect.offsetMin -= new Vector2(safeInsets.right, safeInsets.bottom);
+        _selfRect.offsetMax += new Vector2(safeInsets.right, safeInsets.top);
+        _selfRect.offsetMin -= new Vector2(safeInsets.left, safeInsets.bottom);
     }
 
 }

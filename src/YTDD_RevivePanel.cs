@@ -1,9 +1,10 @@
 /*
  * Shows a revive offer with a ten-second countdown each time it is enabled. OnEnable reads the
  * player's count of goods 1001 and whether the level_fail_vedio ad is ready. It shows the confirm
- * button when the count is at least 50 and the video button when the ad is ready. It then starts
- * the countdown and hides the parent's child 0, grandchild 5. The countdown deactivates the panel
- * on reaching zero, and OnDisable stops it so the next enable restarts from ten.
+ * button when the count is at least 50 and the video button when the ad is ready, and hides each
+ * otherwise. It then starts the countdown and hides the parent's child 0, grandchild 5. The
+ * countdown deactivates the panel on reaching zero, and OnDisable stops it so the next enable
+ * restarts from ten.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -42,6 +43,9 @@ public class YTDD_RevivePanel : MonoBehaviour {
         } else if (global::welvabex.GameRank.getSelfGoods(Tools.mode_id, 1001, 0) < 50 && welvabex.LyAds.isAdReady("level_fail_vedio")) {
             ConfirmButton.gameObject.SetActive(false);
             videoResButton.gameObject.SetActive(true);
+        } else {
+            ConfirmButton.gameObject.SetActive(false);
+            videoResButton.gameObject.SetActive(false);
         }
         StartCoroutine(JiShi());
 

@@ -108,13 +108,20 @@ namespace welvabex
                     dispatchActionsMutex.WaitOne();
                     // Swaps in a new list under the mutex and runs the old batch outside it, so
                     // the lock is held only briefly and actions posted during the batch wait for
-                    // the next tick. If one action throws, the rest of that batch is dropped.
+                    // the next tick. An action that throws is logged and the rest still run.
                     List<Action> actions = dispatchActions;
                     dispatchActions = new List<Action>();
                     dispatchActionsMutex.ReleaseMutex();
                     foreach (Action action in actions)
                     {
-                        action();
+                        try
+                        {
+                            action();
+                        }
+                        catch (Exception e)
+                        {
+                            UnityEngine.Debug.LogError(e);
+                        }
                     }
                 }
             }
@@ -156,7 +163,14 @@ namespace welvabex
                 {
                     // A realtime wait keeps the ticks going when Time.timeScale is 0.
                     yield return new UnityEngine.WaitForSecondsRealtime(WaitForSecondsTime);
-                    SdkLoader.onAppThreadUpdate();
+                    try
+                    {
+                        SdkLoader.onAppThreadUpdate();
+                    }
+                    catch (Exception e)
+                    {
+                        UnityEngine.Debug.LogError(e);
+                    }
                     UpdateMainThreadDispatcher();
                 }
             }

@@ -150,5 +150,8 @@ namespace UnityEngine
         public bool isDone => Time.frameCount > frame;
 
         public Texture2D texture => tex == null ? tex = new Texture2D { name = url } : tex;
+
+        // The download holds nothing native here; the texture taken stays valid.
+        public void Dispose() { }
     }
 }

@@ -1,7 +1,8 @@
 /*
  * Stand-in of the DOTween plug-in (DG.Tweening): DOScale and DORotate tweens on a Transform. A tween
  * starts at once, is advanced by the frame loop with Time.deltaTime, applies the eased value and
- * calls OnComplete once at its end; a tween whose target was destroyed is dropped.
+ * calls OnComplete once at its end; a tween whose target was destroyed is dropped. DOKill stops a
+ * target's tweens without completing them.
  */
 using System;
 using System.Collections.Generic;
@@ -79,6 +80,9 @@ namespace DG.Tweening
         }
 
         internal static void Clear() => tweens.Clear();
+
+        // Kills the target's tweens without completing them; the count killed
+        internal static int Kill(Transform target) => tweens.RemoveAll(t => t.target == target);
     }
 
     public static class ShortcutExtensions
@@ -100,6 +104,11 @@ namespace DG.Tweening
                 turn = new Vector3(Short(turn.x), Short(turn.y), Short(turn.z));
             }
             return DOTween.Add(target, duration, e => target.localEulerAngles = from + turn * e);
+        }
+
+        public static int DOKill(this Transform target)
+        {
+            return DOTween.Kill(target);
         }
 
         private static float Short(float angle)

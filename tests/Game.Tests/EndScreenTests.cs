@@ -178,6 +178,12 @@ namespace Game.Tests
             Assert.Equal(picture, Find("LevelUI/WinUI/endUI_Story/statusImage").GetComponent<RawImage>().texture.name);
             Assert.Equal("x12", TextOf("LevelUI/WinUI/endUI_Story/diamondNum"));
             Assert.Equal(!pass, Shown("LevelUI/WinUI/AdsBtn"));
+
+            // a later win shows no ad button
+            Click("LevelUI/WinUI/BtnLayout/restartBtn");
+            EndRound(0, 5, true);
+            Open("LevelUI/WinUI");
+            Assert.False(Shown("LevelUI/WinUI/AdsBtn"));
         }
 
         // Job 17: accepting the rating prompt opens the comment page; back, the Minions skin and its notice

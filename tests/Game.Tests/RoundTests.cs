@@ -67,6 +67,13 @@ namespace Game.Tests
             Assert.True(Shown("LevelUI/TopBar/pauseBtn"));
             Assert.Equal(modeBtn == "storyBtn", Shown("LevelUI/CutScene/opening_1"));
             Assert.DoesNotContain("[error]", Log);
+
+            // the hidden menu's buttons stop pulsing
+            Vector3 round = Find("MainUI/roundBtn").transform.localScale;
+            Vector3 sure = Find("MainUI/VideoStartUI/sureBtn").transform.localScale;
+            Wait(1);
+            Assert.Equal(round, Find("MainUI/roundBtn").transform.localScale);
+            Assert.Equal(sure, Find("MainUI/VideoStartUI/sureBtn").transform.localScale);
         }
 
         // Job 6: a video closed early starts nothing
@@ -199,7 +206,7 @@ namespace Game.Tests
 
         // Job 18: 50 diamonds or a whole video revive and the round goes on; a video closed early leaves the countdown
         [Theory]
-        [InlineData("ConfirmButton", "on", 0, true)]
+        [InlineData("ConfirmButton", "off", 0, true)]
         [InlineData("videoResButton", "on", 50, true)]
         [InlineData("videoResButton", "skip", 50, false)]
         public void ReviveByDiamondsOrVideo(string button, string ads, int diamondsLeft, bool revived)
@@ -217,6 +224,10 @@ namespace Game.Tests
             Assert.Equal(YTDD_GameController.GameState.Play, State);
             Wait(1);
             Assert.Equal(revived ? "10" : "9", TextOf("LevelUI/RevivePanel/txtJiShi"));
+
+            // the next offer shows the confirm only with 50 diamonds left
+            Open("LevelUI/RevivePanel");
+            Assert.Equal(diamondsLeft >= 50, Shown("LevelUI/RevivePanel/ConfirmButton"));
         }
 
         // Job 19: the Story opening shows three images over time, then play goes on
@@ -257,12 +268,14 @@ namespace Game.Tests
             Assert.Equal(YTDD_GameController.GameState.Play, State);
         }
 
-        // Job 19: a tap skips the opening at once and it does not come back
-        [Fact]
-        public void TapSkipsCutScene()
+        // Job 19: a tap skips the opening at once and it does not come back, also during the transition
+        [Theory]
+        [InlineData(2f)]
+        [InlineData(7f)]
+        public void TapSkipsCutScene(float tapAfter)
         {
             StartRound("storyBtn");
-            Wait(2f);
+            Wait(tapAfter);
             Input.PressMouseButton(0);
             Wait(0.05f);
 
@@ -272,6 +285,11 @@ namespace Game.Tests
             Assert.Equal(YTDD_GameController.GameState.Play, State);
             Wait(3f);
             Assert.False(Shown("LevelUI/CutScene/opening_3"));
+            Transform particles = Find("ParticleCamera").transform;
+            for (int i = 0; i < particles.childCount; i++)
+            {
+                Assert.False(particles.GetChild(i).gameObject.activeSelf, particles.GetChild(i).name);
+            }
         }
     }
 }

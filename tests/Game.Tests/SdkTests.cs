@@ -127,13 +127,19 @@ namespace Game.Tests
             StartGame();
             Thread game = Thread.CurrentThread;
             Thread ranOn = null;
-            Thread worker = new Thread(() => LyThread.runOnAppMainThread(() => ranOn = Thread.CurrentThread));
+            Thread worker = new Thread(() =>
+            {
+                LyThread.runOnAppMainThread(() => throw new System.InvalidOperationException("broken answer"));
+                LyThread.runOnAppMainThread(() => ranOn = Thread.CurrentThread);
+            });
             worker.Start();
             worker.Join();
             Assert.Null(ranOn);
 
+            // an action that throws is logged and the others still run
             Wait(0.25f);
             Assert.Same(game, ranOn);
+            Assert.Contains("[error] System.InvalidOperationException: broken answer", Log);
         }
     }
 }

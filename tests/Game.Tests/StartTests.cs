@@ -24,14 +24,15 @@ namespace Game.Tests
         public void SafeAreaFitting()
         {
             WelvabexSettings.Insets insets = SdkLoader.settings.safeInsets;
-            insets.left = insets.right = 12;
+            insets.left = 12;
+            insets.right = 20;
             StartGame();
             RectTransform main = Find("MainUI").GetComponent<RectTransform>();
             RectTransform background = Find("MainUI/Background").GetComponent<RectTransform>();
             Assert.Equal(new Vector2(-50 + 12, -50 + 34), main.offsetMin);
-            Assert.Equal(new Vector2(50 - 12, 50 - 44), main.offsetMax);
+            Assert.Equal(new Vector2(50 - 20, 50 - 44), main.offsetMax);
             Assert.Equal(new Vector2(-50 - 12, -50 - 34), background.offsetMin);
-            Assert.Equal(new Vector2(50 + 12, 50 + 44), background.offsetMax);
+            Assert.Equal(new Vector2(50 + 20, 50 + 44), background.offsetMax);
         }
 
         // Job 21: the background's gradient takes the current level's colours

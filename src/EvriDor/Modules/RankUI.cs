@@ -196,7 +196,7 @@ namespace EvriDor.Modules
             }
 
             //设置RankList容器长度
-            rankList.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, rankInfo.Count * itemheight);
+            rankList.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, listItems.Count * itemheight);
         }
 
         /// <summary>
@@ -206,7 +206,10 @@ namespace EvriDor.Modules
         {
             var userInfo = dataManager.UserInfo;
             if (userInfo == null)
+            {
                 Debug.Log("Can't find userInfo!");
+                return;
+            }
 
             int rankId = welvabex.GameRank.getSelfRankId(Tools.mode_id, "week");
             // 设置玩家名次

@@ -302,7 +302,8 @@ namespace EvriDor.UI
             var targetFile = new WWW(url);
             yield return new WaitUntil(() => targetFile.isDone);
             var iconTexture = targetFile.texture;
-            var iconSprite = Sprite.Create(targetFile.texture, new Rect(0, 0, iconTexture.width, iconTexture.height), new Vector2(0.5f, 0.5f));
+            var iconSprite = Sprite.Create(iconTexture, new Rect(0, 0, iconTexture.width, iconTexture.height), new Vector2(0.5f, 0.5f));
+            targetFile.Dispose();
             var iconImage = button.GetComponent<Image>();
             iconImage.sprite = iconSprite;
             iconImage.SetNativeSize();
@@ -417,6 +418,7 @@ namespace EvriDor.UI
         private void OnDisable()
         {
             StopAllCoroutines();
+            roundBtn.transform.DOKill();
             PoolManager.Pools["Particles"].Despawn(bgEffect);
         }
 

@@ -108,14 +108,16 @@ namespace EvriDor.UI
 
             yield return new WaitUntil(() => targetFile.isDone && targetLogoFile.isDone);
             var iconTexture = targetFile.texture;
-            var iconSprite = Sprite.Create(targetFile.texture, new Rect(0, 0, iconTexture.width, iconTexture.height), new Vector2(0.5f, 0.5f));
+            var iconSprite = Sprite.Create(iconTexture, new Rect(0, 0, iconTexture.width, iconTexture.height), new Vector2(0.5f, 0.5f));
             AdsBtn.transform.GetChild(0).GetComponent<Image>().sprite = iconSprite;
             AdsBtn.transform.GetChild(1).GetComponent<Text>().text = iNativeAdData.getTitle();
             AdsBtn.transform.GetChild(2).GetComponent<Text>().text = iNativeAdData.getDesc();
 
             var logoTexture = targetLogoFile.texture;
-            var logoSprite = Sprite.Create(targetLogoFile.texture, new Rect(0, 0, logoTexture.width, logoTexture.height), new Vector2(0.5f, 0.5f));
+            var logoSprite = Sprite.Create(logoTexture, new Rect(0, 0, logoTexture.width, logoTexture.height), new Vector2(0.5f, 0.5f));
             AdsBtn.transform.GetChild(3).GetComponent<Image>().sprite = logoSprite;
+            targetFile.Dispose();
+            targetLogoFile.Dispose();
         }
 
         private void LoadAds()

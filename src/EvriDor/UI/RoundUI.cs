@@ -134,9 +134,8 @@ namespace EvriDor.UI
                     if (isReward)
                     {
                         TurnTurntable();
-
-                        YTDD_SoundManager.Instance.PlaySfx(YTDD_SoundManager.AudioSourceType.BgMusic, YTDD_SoundManager.Clips.BgMusicMenu.ToString(), true, true);//播放
                     }
+                    YTDD_SoundManager.Instance.PlaySfx(YTDD_SoundManager.AudioSourceType.BgMusic, YTDD_SoundManager.Clips.BgMusicMenu.ToString(), true, true);//播放
                 };
 
                 LyAds.openAd("rotary_mfzs", showVideoResult, onAdClose);

@@ -74,6 +74,7 @@ namespace EvriDor.UI
 				if (!isSucces)
 				{
 					LyGames.showToast("暂无视频广告，请稍后再试");
+					return;
 				}
 				YTDD_SoundManager.Instance.StopSfx(YTDD_SoundManager.AudioSourceType.BgMusic);
 
@@ -88,8 +89,8 @@ namespace EvriDor.UI
 					glbMgr.resMgr.skinUIGO.GetComponent<SkinUI>().items[curIndex].GetComponent<YTDD_SkinItem>().HasGetShow();
 					glbMgr.resMgr.skinUIGO.GetComponent<SkinUI>().items[curIndex].GetComponent<YTDD_SkinItem>().RefreshState();
 					gameObject.SetActive(false);
-					YTDD_SoundManager.Instance.PlaySfx(YTDD_SoundManager.AudioSourceType.BgMusic, YTDD_SoundManager.Clips.BgMusicMenu.ToString(), true, true);
 				}
+				YTDD_SoundManager.Instance.PlaySfx(YTDD_SoundManager.AudioSourceType.BgMusic, YTDD_SoundManager.Clips.BgMusicMenu.ToString(), true, true);
 			};
 			LyAds.openAd("skin_unlock", openAdResultCallback, onAdCloseCallback);
 

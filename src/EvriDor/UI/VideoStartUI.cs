@@ -26,6 +26,11 @@ namespace EvriDor.UI
             PlayTweenToBig();
         }
 
+        private void OnDisable()
+        {
+            sureBtn.transform.DOKill();
+        }
+
         private void StartDirectly()
         {
             WSingleton<YTDD_GlobalManager>.Instance.isSprintOnStart = false;
@@ -63,6 +68,10 @@ namespace EvriDor.UI
                     
                     mainUI.gameObject.SetActive(false);
                     gameObject.SetActive(false);
+                }
+                else
+                {
+                    YTDD_SoundManager.Instance.PlaySfx(YTDD_SoundManager.AudioSourceType.BgMusic, YTDD_SoundManager.Clips.BgMusicMenu.ToString(), true, true);
                 }
             };
             LyAds.openAd("energy_income", openAdResultCallback, onAdCloseCallback);

@@ -43,6 +43,9 @@ namespace EvriDor.UI {
         // Global Manager instance
         private YTDD_GlobalManager globalManager;
 
+        // Transition mask on screen, despawned also when a tap skips
+        private Transform currentMask;
+
         // ===============================
 
         #region MonoBehavior Methods
@@ -81,6 +84,10 @@ namespace EvriDor.UI {
 
             // Disable skip text
             skipText.gameObject.SetActive(false);
+
+            if (currentMask != null && currentMask.gameObject.activeSelf) {
+                PoolManager.Pools["Particles"].Despawn(currentMask, globalManager.mainUiScript.uiParticleParent);
+            }
 
             // 重置游戏状态：播放游戏状态
             globalManager.gameCtrl.OnPlayGame();
@@ -127,7 +134,7 @@ namespace EvriDor.UI {
             }
 
             // 开场动画黑屏转场动画
-            Transform currentMask = PoolManager.Pools["Particles"].Spawn(
+            currentMask = PoolManager.Pools["Particles"].Spawn(
                                     "uiTransitionMask_toBlack", globalManager.mainUiScript.uiParticleParent);
             currentMask.position = new Vector3(0, 0, 30);
             // Images are hidden only after this wait, while the to-black mask is on screen.

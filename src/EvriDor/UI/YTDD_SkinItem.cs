@@ -185,8 +185,8 @@ namespace EvriDor.UI {
                             break;
                         case "IniScore":
                             // Total score is stored as a string; a non-numeric value makes
-                            // int.Parse throw FormatException.
-                            string scoreStr = glbMgr.dataMgr.UserInfo.score_all;
+                            // int.Parse throw FormatException. No user record counts as no score.
+                            string scoreStr = glbMgr.dataMgr.UserInfo != null ? glbMgr.dataMgr.UserInfo.score_all : null;
                             if (!string.IsNullOrEmpty(scoreStr)) {
                                 if (int.Parse(scoreStr) >= int.Parse(conditions[1])) {
                                     HasGetShow();
