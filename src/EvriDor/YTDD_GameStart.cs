@@ -182,9 +182,6 @@ namespace EvriDor
             revivePanel.videoResButton = Make<Button>("videoResButton", revivePanel.transform);
             revivePanel.ConfirmButton.onClick.AddListener(YTDD_GlobalManager.Instance.gameCtrl.OnReviveByDiamond);
             revivePanel.videoResButton.onClick.AddListener(YTDD_GlobalManager.Instance.gameCtrl.OnReviveByVideo);
-            // 复活条件成立时面板才显示对应按钮
-            revivePanel.ConfirmButton.gameObject.SetActive(false);
-            revivePanel.videoResButton.gameObject.SetActive(false);
 
             // 过场动画
             YTDD_CutSceneController cutScene = Make<YTDD_CutSceneController>("CutScene", levelUI.transform);
