@@ -9,7 +9,7 @@ namespace Game.Tests
 {
     public class EndScreenTests : RoundTest
     {
-        // Job 15: the Classic fail screen: score, best, music, ads, share, replay and close
+        // The Classic fail screen: score, best, music, ads, share, replay and close
         [Fact]
         public void FailScreenShowsScoreReplaysAndCloses()
         {
@@ -38,7 +38,7 @@ namespace Game.Tests
             Assert.DoesNotContain("[error]", Log);
         }
 
-        // Job 15: the texts by mode; Infinite's best from the user record, or the local best without one
+        // The texts by mode; Infinite's best from the user record, or the local best without one
         [Theory]
         [InlineData("classicalBtn", true, "历史最高分 300")]
         [InlineData("infinBtn", true, "历史最高分 500")]
@@ -62,7 +62,7 @@ namespace Game.Tests
             Assert.Equal(modeBtn == "classicalBtn", Shown("LevelUI/FailUI/classicEnd"));
         }
 
-        // Job 15: the best score of a later Infinite round shows the best sent to the ranking before
+        // The best score of a later Infinite round shows the best sent to the ranking before
         [Fact]
         public void InfiniteBestScoreKeepsLastRound()
         {
@@ -76,7 +76,7 @@ namespace Game.Tests
             Assert.Equal("历史最高分 300", TextOf("LevelUI/FailUI/highScoreTxt"));
         }
 
-        // Job 15: each share result's toast; the share button hides when sharing is off
+        // Each share result's toast; the share button hides when sharing is off
         [Theory]
         [InlineData("success", "[toast] 分享成功")]
         [InlineData("fail", "[toast] 分享失败")]
@@ -97,7 +97,7 @@ namespace Game.Tests
             Assert.False(Shown("LevelUI/FailUI/BtnLayout/shareBtn"));
         }
 
-        // Job 16: the Infinite result: top three of the week, the score sent, the full ranking with the own row's new score
+        // The Infinite result: top three of the week, the score sent, the full ranking with the own row's new score
         [Fact]
         public void InfiniteResultShowsTopThreeAndSendsScore()
         {
@@ -134,7 +134,7 @@ namespace Game.Tests
             return rows;
         }
 
-        // Job 17: the level win picture and music; share, restart and close
+        // The level win picture and music; share, restart and close
         [Fact]
         public void LevelWinShowsPictureRestartsAndCloses()
         {
@@ -163,7 +163,7 @@ namespace Game.Tests
             Assert.DoesNotContain("[error]", Log);
         }
 
-        // Job 17: Story's end: success or failure picture with the diamonds; failure takes a native ad
+        // Story's end: success or failure picture with the diamonds; failure takes a native ad
         [Theory]
         [InlineData(true, "UI/storyMode_Success")]
         [InlineData(false, "UI/storyMode_Failure")]
@@ -186,7 +186,7 @@ namespace Game.Tests
             Assert.False(Shown("LevelUI/WinUI/AdsBtn"));
         }
 
-        // Job 17: accepting the rating prompt opens the comment page; back, the Minions skin and its notice
+        // Accepting the rating prompt opens the comment page; back, the Minions skin and its notice
         [Fact]
         public void RatingAcceptGivesMinions()
         {
@@ -210,7 +210,7 @@ namespace Game.Tests
             Assert.False(Shown("LevelUI/SkinUnlock"));
         }
 
-        // Job 17: denying the rating prompt closes it and gives nothing
+        // Denying the rating prompt closes it and gives nothing
         [Fact]
         public void RatingDenyGivesNothing()
         {

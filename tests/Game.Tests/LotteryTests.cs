@@ -11,7 +11,7 @@ namespace Game.Tests
     {
         private const string Wheel = "MainUI/RoundUI";
 
-        // Job 4: closing the day's first sign-in pop-up shows the wheel; one free spin, the next through a video
+        // Closing the day's first sign-in pop-up shows the wheel; one free spin, the next through a video
         [Fact]
         public void FreeSpinThenSpinThroughVideo()
         {
@@ -33,7 +33,7 @@ namespace Game.Tests
             Assert.DoesNotContain("[error]", Log);
         }
 
-        // Job 4: each result's prize: 2, 3, 5, 6 give diamonds, 1 and 4 unlock the first two locked skins for a day
+        // Each result's prize: 2, 3, 5, 6 give diamonds, 1 and 4 unlock the first two locked skins for a day
         [Theory]
         [InlineData(14, 1, 0, "Football")]
         [InlineData(1, 2, 50, null)]
@@ -61,7 +61,7 @@ namespace Game.Tests
             }
         }
 
-        // Job 4: the day's first sign leads to the wheel while today's free spin is left; without a video the button is off once it is used
+        // The day's first sign leads to the wheel while today's free spin is left; without a video the button is off once it is used
         [Theory]
         [InlineData(0, false)]
         [InlineData(-1, true)]

@@ -12,7 +12,7 @@ namespace Game.Tests
     {
         private const int Mode = EvriDor.Tools.Tools.mode_id;
 
-        // Job 5: free diamonds after a whole video on the menu's video button; none after a skipped one
+        // Free diamonds after a whole video on the menu's video button; none after a skipped one
         [Theory]
         [InlineData("on", 10, "[toast] 成功获得10个钻石")]
         [InlineData("skip", 0, "[toast] 需要看完视频才能获得钻石")]
@@ -27,7 +27,7 @@ namespace Game.Tests
             Assert.Equal(diamonds.ToString(), TextOf("MainUI/diamondNum"));
         }
 
-        // Job 7: name, sex and volumes: saved to the server and PlayerPrefs, the volumes applied
+        // Name, sex and volumes: saved to the server and PlayerPrefs, the volumes applied
         [Fact]
         public void SettingsSavedToServer()
         {
@@ -53,7 +53,7 @@ namespace Game.Tests
             Assert.DoesNotContain("[error]", Log);
         }
 
-        // Job 7: a bad name is refused with its toast and nothing is sent
+        // A bad name is refused with its toast and nothing is sent
         [Fact]
         public void BadNameRefused()
         {
@@ -66,7 +66,7 @@ namespace Game.Tests
             Assert.True(Shown("MainUI/SettingUI"));
         }
 
-        // Job 8: rows by score, crowns for ranks 1 to 3 and numbers after, a filler row, "未上榜" for the unranked player
+        // Rows by score, crowns for ranks 1 to 3 and numbers after, a filler row, "未上榜" for the unranked player
         [Fact]
         public void RankingCrownsFillerAndOwnRow()
         {
@@ -89,7 +89,7 @@ namespace Game.Tests
             Assert.DoesNotContain("[error]", Log);
         }
 
-        // Job 8: fewer than 6 rows are filled up with rows keeping the dark/clear alternation
+        // Fewer than 6 rows are filled up with rows keeping the dark/clear alternation
         [Theory]
         [InlineData(3)]
         [InlineData(4)]
@@ -105,7 +105,7 @@ namespace Game.Tests
             }
         }
 
-        // Job 8: the player's rank and avatar: head 1 is female, a non-number or unknown code the male avatar
+        // The player's rank and avatar: head 1 is female, a non-number or unknown code the male avatar
         [Theory]
         [InlineData("1", "UI/set_female")]
         [InlineData("x", "UI/set_male")]
@@ -122,7 +122,7 @@ namespace Game.Tests
             Assert.Equal(avatar, Find("RankUI/userRankWindow/avatarFrame/avatar").GetComponent<Image>().sprite.name);
         }
 
-        // Job 10: the help window opens and closes
+        // The help window opens and closes
         [Fact]
         public void HelpOpensAndCloses()
         {
@@ -133,7 +133,7 @@ namespace Game.Tests
             Assert.False(Shown("MainUI/HelpUI"));
         }
 
-        // Job 11: promoted apps show their icons and open; the video-share button opens the share
+        // Promoted apps show their icons and open; the video-share button opens the share
         [Fact]
         public void PromotedAppsAndVideoShare()
         {
@@ -147,7 +147,7 @@ namespace Game.Tests
             Assert.Contains("[analytics] eventNum count_whfx success=1", Log);
         }
 
-        // Job 11: without promoted apps or a share icon their buttons are hidden
+        // Without promoted apps or a share icon their buttons are hidden
         [Fact]
         public void SdkButtonsHiddenWithoutData()
         {
@@ -159,7 +159,7 @@ namespace Game.Tests
             Assert.False(Shown("MainUI/videoShareBtn"));
         }
 
-        // Job 12: the return button leaves the scene for the logo scene, which starts the menu again once
+        // The return button leaves the scene for the logo scene, which starts the menu again once
         [Fact]
         public void ReturnLoadsLogoScene()
         {
@@ -182,7 +182,7 @@ namespace Game.Tests
             Assert.DoesNotContain("[error]", Log);
         }
 
-        // Job 22: SwitchUI's arrows hide while dragging and come back after
+        // SwitchUI's arrows hide while dragging and come back after
         [Fact]
         public void DragHidesArrows()
         {

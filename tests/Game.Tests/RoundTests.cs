@@ -46,7 +46,7 @@ namespace Game.Tests
 
     public class RoundTests : RoundTest
     {
-        // Job 6: each mode starts from the menu, directly, through the sprint video or at once without ads
+        // Each mode starts from the menu, directly, through the sprint video or at once without ads
         [Theory]
         [InlineData("classicalBtn", "on", "startDirectlyBtn", "Round starts: Level\n")]
         [InlineData("infinBtn", "on", "sureBtn", "Round starts: Infinite, sprint on start")]
@@ -76,7 +76,7 @@ namespace Game.Tests
             Assert.Equal(sure, Find("MainUI/VideoStartUI/sureBtn").transform.localScale);
         }
 
-        // Job 6: a video closed early starts nothing
+        // A video closed early starts nothing
         [Fact]
         public void SkippedSprintVideoStartsNoRound()
         {
@@ -89,7 +89,7 @@ namespace Game.Tests
             Assert.True(Shown("MainUI/VideoStartUI"));
         }
 
-        // Job 13: the back key on the menu opens the exit dialog, or quits at once without one
+        // The back key on the menu opens the exit dialog, or quits at once without one
         [Theory]
         [InlineData(true, "[exit] dialog shown")]
         [InlineData(false, null)]
@@ -111,7 +111,7 @@ namespace Game.Tests
             Assert.Contains("[app] Quit", Log);
         }
 
-        // Job 14: pause shows its ads; resume, restart and back to the menu
+        // Pause shows its ads; resume, restart and back to the menu
         [Fact]
         public void PauseResumesRestartsAndReturns()
         {
@@ -142,7 +142,7 @@ namespace Game.Tests
             Assert.DoesNotContain("[error]", Log);
         }
 
-        // Job 14: each mode's pause ad, and no native ad with ads off
+        // Each mode's pause ad, and no native ad with ads off
         [Theory]
         [InlineData("infinBtn", "on", "[ad] long_pause shown", "count_long_pause")]
         [InlineData("storyBtn", "on", "[ad] pause shown", "count_story_pause")]
@@ -164,7 +164,7 @@ namespace Game.Tests
             Assert.Equal(ads == "off", Shown("LevelUI/PauseUI/imgLineMask"));
         }
 
-        // Job 18: the revive offer counts down from 10, hides the header and closes at 0
+        // The revive offer counts down from 10, hides the header and closes at 0
         [Fact]
         public void ReviveCountsDownAndCloses()
         {
@@ -182,7 +182,7 @@ namespace Game.Tests
             Assert.Equal("0", TextOf("LevelUI/RevivePanel/txtJiShi"));
         }
 
-        // Job 18: the revive buttons by diamonds (50) and video readiness; neither without both
+        // The revive buttons by diamonds (50) and video readiness; neither without both
         [Theory]
         [InlineData(50, "on", true, true)]
         [InlineData(50, "off", true, false)]
@@ -204,7 +204,7 @@ namespace Game.Tests
             Assert.Equal(video, Shown("LevelUI/RevivePanel/videoResButton"));
         }
 
-        // Job 18: 50 diamonds or a whole video revive and the round goes on; a video closed early leaves the countdown
+        // 50 diamonds or a whole video revive and the round goes on; a video closed early leaves the countdown
         [Theory]
         [InlineData("ConfirmButton", "off", 0, true)]
         [InlineData("videoResButton", "on", 50, true)]
@@ -230,7 +230,7 @@ namespace Game.Tests
             Assert.Equal(diamondsLeft >= 50, Shown("LevelUI/RevivePanel/ConfirmButton"));
         }
 
-        // Job 19: the Story opening shows three images over time, then play goes on
+        // The Story opening shows three images over time, then play goes on
         [Fact]
         public void OpeningShowsImagesThenPlays()
         {
@@ -253,7 +253,7 @@ namespace Game.Tests
             Assert.DoesNotContain("[error]", Log);
         }
 
-        // Job 19: the combine scene shows for two seconds, then play goes on
+        // The combine scene shows for two seconds, then play goes on
         [Fact]
         public void CombineShowsThenPlays()
         {
@@ -268,7 +268,7 @@ namespace Game.Tests
             Assert.Equal(YTDD_GameController.GameState.Play, State);
         }
 
-        // Job 19: a tap skips the opening at once and it does not come back, also during the transition
+        // A tap skips the opening at once and it does not come back, also during the transition
         [Theory]
         [InlineData(2f)]
         [InlineData(7f)]

@@ -7,7 +7,7 @@ namespace Game.Tests
 {
     public class SdkTests : GameTest
     {
-        // Job 23: the device's and app's facts as the settings give them; the signature check refuses
+        // The device's and app's facts as the settings give them; the signature check refuses
         [Fact]
         public void DeviceAndAppFacts()
         {
@@ -22,7 +22,7 @@ namespace Game.Tests
             Assert.False(LyGames.checkSignature());
         }
 
-        // Job 23: the phone's functions: toast, app installed, more games, exit dialog, bad words, vibration, promoted apps
+        // The phone's functions: toast, app installed, more games, exit dialog, bad words, vibration, promoted apps
         [Fact]
         public void PhoneFunctions()
         {
@@ -52,7 +52,7 @@ namespace Game.Tests
             Assert.Null(LyGames.fetchPromoteAppData("9"));
         }
 
-        // Job 23: life-cycle listeners and music hooks: leaving for the market and an ad call them in order
+        // Life-cycle listeners and music hooks: leaving for the market and an ad call them in order
         [Fact]
         public void ListenersAndMusicHooks()
         {
@@ -73,7 +73,7 @@ namespace Game.Tests
             Assert.Equal(new[] { "splash", "background", "foreground", "awaken", "back", "pause", "resume" }, calls);
         }
 
-        // Job 23: the comment page's and the market's returns stay apart, each called once on the next tick
+        // The comment page's and the market's returns stay apart, each called once on the next tick
         [Fact]
         public void CommentAndMarketReturnsApart()
         {
@@ -90,7 +90,7 @@ namespace Game.Tests
             Assert.Contains("[market] open comment page of com.evridor.ballrun", Log);
         }
 
-        // Job 23: the video-share icon path gets file:///, no path stays empty
+        // The video-share icon path gets file:///, no path stays empty
         [Fact]
         public void WhShareIconPath()
         {
@@ -103,7 +103,7 @@ namespace Game.Tests
             Assert.False(LyGames.openWhShare());
         }
 
-        // Job 24: quick share: the checks and the result with its reason; no callback is fine
+        // Quick share: the checks and the result with its reason; no callback is fine
         [Fact]
         public void QuickShare()
         {
@@ -120,7 +120,7 @@ namespace Game.Tests
             Assert.Equal("share cancel", responses[0].reason);
         }
 
-        // Job 25: an action posted from a worker thread runs on the game's thread at the next tick, not before
+        // An action posted from a worker thread runs on the game's thread at the next tick, not before
         [Fact]
         public void WorkerActionRunsOnNextTick()
         {

@@ -30,7 +30,7 @@ namespace Game.Tests
             return ticks;
         }
 
-        // Job 2: sign, the effect, the day's diamonds, then the wheel; the day shows its tick
+        // Sign, the effect, the day's diamonds, then the wheel; the day shows its tick
         [Fact]
         public void SignGivesDayRewardThenWheelAndTick()
         {
@@ -52,7 +52,7 @@ namespace Game.Tests
             Assert.DoesNotContain("[error]", Log);
         }
 
-        // Job 2: the streak goes on day after day; a gap or a full week (day 8) starts it again; day 7 keeps its seven ticks
+        // The streak goes on day after day; a gap or a full week (day 8) starts it again; day 7 keeps its seven ticks
         [Theory]
         [InlineData(1, 1, 1, 20)]
         [InlineData(1, 2, 0, 10)]
@@ -73,7 +73,7 @@ namespace Game.Tests
             Assert.DoesNotContain("[error]", Log);
         }
 
-        // Job 2: signed today: no pop-up, the buttons are off and the server refuses a second sign
+        // Signed today: no pop-up, the buttons are off and the server refuses a second sign
         [Fact]
         public void SecondSignSameDayRefused()
         {
@@ -88,7 +88,7 @@ namespace Game.Tests
             Assert.Equal(0, Diamonds);
         }
 
-        // Job 3: the double sign gives twice the day's reward after a whole video, nothing after a skipped one
+        // The double sign gives twice the day's reward after a whole video, nothing after a skipped one
         [Theory]
         [InlineData("on", 40)]
         [InlineData("skip", 0)]

@@ -12,7 +12,7 @@ namespace Game.Tests
             return "MainUI/SkinUI/viewPort/dragBg/item" + index;
         }
 
-        // Job 9: obtained, locked and coming-soon slots, the tips, a skin unlocked for a day through a video, choosing a skin
+        // Obtained, locked and coming-soon slots, the tips, a skin unlocked for a day through a video, choosing a skin
         [Fact]
         public void SlotsTipsVideoUnlockAndChoice()
         {
@@ -44,7 +44,7 @@ namespace Game.Tests
             Assert.DoesNotContain("[error]", Log);
         }
 
-        // Job 9: Level conditions by the highest level passed; Minions also by its flag below level 30
+        // Level conditions by the highest level passed; Minions also by its flag below level 30
         [Theory]
         [InlineData(5, 0, 1, false)]
         [InlineData(4, 0, 1, true)]
@@ -59,7 +59,7 @@ namespace Game.Tests
             Assert.Equal(locked, Shown(Item(item) + "/itemLock"));
         }
 
-        // Job 9: an infinite score of 500 sent through the result screen unlocks Watermelon (IniScore 500), not Planet (2000)
+        // An infinite score of 500 sent through the result screen unlocks Watermelon (IniScore 500), not Planet (2000)
         [Fact]
         public void InfiniteScoreUnlocksIniScoreSkin()
         {
@@ -76,7 +76,7 @@ namespace Game.Tests
             Assert.True(Shown(Item(5) + "/itemLock"));
         }
 
-        // Job 9: an expired limited-time skin that was current falls back to skin 0, on reopening the menu or the skins window
+        // An expired limited-time skin that was current falls back to skin 0, on reopening the menu or the skins window
         [Theory]
         [InlineData("MainUI")]
         [InlineData("MainUI/SkinUI")]

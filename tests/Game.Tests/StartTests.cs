@@ -6,7 +6,7 @@ namespace Game.Tests
 {
     public class StartTests : GameTest
     {
-        // Job 1: the menu shows diamonds, the rain effect, menu music, and pops the sign-in window
+        // The menu shows diamonds, the rain effect, menu music, and pops the sign-in window
         [Fact]
         public void MenuShowsDiamondsMusicAndPopsSignIn()
         {
@@ -19,7 +19,7 @@ namespace Game.Tests
             Assert.DoesNotContain("[error]", Log);
         }
 
-        // Job 20: MainUI is pulled in by the safe insets, its background pushed out by them
+        // MainUI is pulled in by the safe insets, its background pushed out by them
         [Fact]
         public void SafeAreaFitting()
         {
@@ -35,7 +35,7 @@ namespace Game.Tests
             Assert.Equal(new Vector2(50 + 20, 50 + 44), background.offsetMax);
         }
 
-        // Job 21: the background's gradient takes the current level's colours
+        // The background's gradient takes the current level's colours
         [Fact]
         public void GradientColoursByLevel()
         {
