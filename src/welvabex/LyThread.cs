@@ -84,13 +84,13 @@ namespace welvabex
             }
 
             private static void createHelperGameObject() {
-                UnityEngine.GameObject h = new UnityEngine.GameObject("MainThreadDispatchHelper");
-                MainThreadDispatchHelper helper = h.AddComponent<MainThreadDispatchHelper>();
+                UnityEngine.GameObject helperObject = new UnityEngine.GameObject("MainThreadDispatchHelper");
+                MainThreadDispatchHelper helper = helperObject.AddComponent<MainThreadDispatchHelper>();
                 // Hidden from the hierarchy and the inspector, and kept across scene loads so the
                 // ticks never stop.
-                h.hideFlags = UnityEngine.HideFlags.HideInHierarchy | UnityEngine.HideFlags.HideInInspector;
+                helperObject.hideFlags = UnityEngine.HideFlags.HideInHierarchy | UnityEngine.HideFlags.HideInInspector;
                 helper.hideFlags = UnityEngine.HideFlags.HideInHierarchy | UnityEngine.HideFlags.HideInInspector;
-                UnityEngine.Object.DontDestroyOnLoad(h);
+                UnityEngine.Object.DontDestroyOnLoad(helperObject);
                 helperCreated = true;
             }
 

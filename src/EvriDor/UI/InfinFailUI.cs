@@ -201,10 +201,10 @@ namespace EvriDor.UI
                 welvabex.RankItem rankInfo = weekRank[i];
                 // Each copy is parented to iconList and its scale is set to one before it is
                 // filled.
-                GameObject comp = GameObject.Instantiate(iconItem, iconList.transform);
-                comp.transform.localScale = Vector3.one;
-                comp.GetComponent<EndIconUI>().InitData(rankInfo);
-                items[i] = comp;
+                GameObject rankIcon = GameObject.Instantiate(iconItem, iconList.transform);
+                rankIcon.transform.localScale = Vector3.one;
+                rankIcon.GetComponent<EndIconUI>().InitData(rankInfo);
+                items[i] = rankIcon;
             }
         }
 

@@ -159,11 +159,10 @@ namespace EvriDor.UI
                 lotteryBtn.interactable = false;
 
                 //指定结果与转动方向同相
-                int angel = 0;
                 int rotNum = UnityEngine.Random.Range(1, 7);
-                angel = _cyclesNum * 360 + rotNum * 60;
-                Debug.Log("本次旋转的度数： " + angel + "\r\n" + "本次随机的结果： " + rotNum);
-                _dial.DORotate(new Vector3(0f, 0f, -angel), _duration, RotateMode.FastBeyond360).SetEase(Ease.OutQuad).OnComplete(() =>
+                int angle = _cyclesNum * 360 + rotNum * 60;
+                Debug.Log("本次旋转的度数： " + angle + "\r\n" + "本次随机的结果： " + rotNum);
+                _dial.DORotate(new Vector3(0f, 0f, -angle), _duration, RotateMode.FastBeyond360).SetEase(Ease.OutQuad).OnComplete(() =>
                 {
                     _isPause = true;
                     _hintText.gameObject.SetActive(true);

@@ -61,15 +61,15 @@ namespace EvriDor.UI
 			for (int i = 0; i < itemNum; i++)
 			{
 
-				var oo = PoolManager.Pools[uiPoolName].Spawn(skinItemPrefab).gameObject;
-				YTDD_SkinItem item = oo.GetComponent<YTDD_SkinItem>();
+				var itemGO = PoolManager.Pools[uiPoolName].Spawn(skinItemPrefab).gameObject;
+				YTDD_SkinItem item = itemGO.GetComponent<YTDD_SkinItem>();
 				item.SetItemParent(dragBg);
 				item.itemIndex = i;
-				oo.name = "item" + i;
-				items[i] = oo;
+				itemGO.name = "item" + i;
+				items[i] = itemGO;
 			}
-			int mod = itemNum / 4;
-			dragBg.GetComponent<RectTransform>().offsetMin=new Vector2(dragBg.GetComponent<RectTransform>().offsetMin.x,-(40*(mod-3)+80*mod)); //贴图的往下拉
+			int rowNum = itemNum / 4;
+			dragBg.GetComponent<RectTransform>().offsetMin=new Vector2(dragBg.GetComponent<RectTransform>().offsetMin.x,-(40*(rowNum-3)+80*rowNum)); //贴图的往下拉
 			StartSetShow();
 		}
 		
