@@ -192,8 +192,7 @@ public class WinUI : MonoBehaviour {
 
     private void SetRandomWinSprite() {
         int r = Random.Range(0, winSprites.Count);
-        Texture winTexture = winSprites[r];
-        winImage.texture = winTexture;
+        winImage.texture = winSprites[r];
         // Resizes the RawImage to the chosen texture's pixel size.
         winImage.SetNativeSize();
         winImage.gameObject.SetActive(true);

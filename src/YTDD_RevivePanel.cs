@@ -34,13 +34,13 @@ public class YTDD_RevivePanel : MonoBehaviour {
     #region MonoBehavior Methods
 
     void OnEnable() {
-        if (global::welvabex.GameRank.getSelfGoods(Tools.mode_id, 1001, 0) >= 50 && welvabex.LyAds.isAdReady("level_fail_vedio")) {
+        if (welvabex.GameRank.getSelfGoods(Tools.mode_id, 1001, 0) >= 50 && welvabex.LyAds.isAdReady("level_fail_vedio")) {
             ConfirmButton.gameObject.SetActive(true);
             videoResButton.gameObject.SetActive(true);
-        } else if (global::welvabex.GameRank.getSelfGoods(Tools.mode_id, 1001, 0) >= 50 && !welvabex.LyAds.isAdReady("level_fail_vedio")) {
+        } else if (welvabex.GameRank.getSelfGoods(Tools.mode_id, 1001, 0) >= 50 && !welvabex.LyAds.isAdReady("level_fail_vedio")) {
             ConfirmButton.gameObject.SetActive(true);
             videoResButton.gameObject.SetActive(false);
-        } else if (global::welvabex.GameRank.getSelfGoods(Tools.mode_id, 1001, 0) < 50 && welvabex.LyAds.isAdReady("level_fail_vedio")) {
+        } else if (welvabex.GameRank.getSelfGoods(Tools.mode_id, 1001, 0) < 50 && welvabex.LyAds.isAdReady("level_fail_vedio")) {
             ConfirmButton.gameObject.SetActive(false);
             videoResButton.gameObject.SetActive(true);
         } else {

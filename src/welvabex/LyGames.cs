@@ -1,7 +1,5 @@
 using System;
 using System.Text;
-#if C_SDK
-#endif
 using AOT;
 
 using IntPtr = System.IntPtr;

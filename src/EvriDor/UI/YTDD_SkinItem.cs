@@ -231,7 +231,7 @@ namespace EvriDor.UI {
             // The tick compares the current skin index directly instead of reading the _Tick key,
             // so only the selected item shows it.
             itemTick.SetActive(
-                    (glbMgr.dataMgr.CurrentSkinIndex == itemIndex) ? true : false
+                    glbMgr.dataMgr.CurrentSkinIndex == itemIndex
                     );
             itemBall.SetActive(IsSpriteShow("Ball"));
             itemCome.SetActive(IsSpriteShow("Come"));
