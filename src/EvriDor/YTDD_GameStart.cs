@@ -192,11 +192,11 @@ namespace EvriDor
             for (int i = 0; i < cutScene.openingCutScenes.Length; i++)
             {
                 cutScene.openingCutScenes[i] = Make<RawImage>("opening_" + (i + 1), cutScene.transform);
-                cutScene.openingCutScenes[i].texture = Resources.Load<Texture>("UI/opening_" + (i + 1));
+                cutScene.openingCutScenes[i].texture = YTDD_ResourcesManager.Instance.CreateTextureObj("opening_" + (i + 1));
                 cutScene.openingCutScenes[i].gameObject.SetActive(false);
             }
             cutScene.combineCutScene = Make<RawImage>("combine", cutScene.transform);
-            cutScene.combineCutScene.texture = Resources.Load<Texture>("UI/combine");
+            cutScene.combineCutScene.texture = YTDD_ResourcesManager.Instance.CreateTextureObj("combine");
             cutScene.combineCutScene.gameObject.SetActive(false);
             cutScene.skipText = Make<Text>("skipText", cutScene.transform);
             cutScene.skipText.text = "点击屏幕跳过";
@@ -288,7 +288,7 @@ namespace EvriDor
                 item.diamondNum = Make<Text>("diamondNum", item.content.transform);
                 signInUI.itemScripts[i] = item;
             }
-            signInUI.stateImages = new Sprite[] { Resources.Load<Sprite>("UI/sign_item_normal"), Resources.Load<Sprite>("UI/sign_item_signed") };
+            signInUI.stateImages = new Sprite[] { YTDD_ResourcesManager.Instance.CreateSpriteObj("sign_item_normal"), YTDD_ResourcesManager.Instance.CreateSpriteObj("sign_item_signed") };
             signInUI.closeButton = Make<Button>("closeButton", signInUI.transform);
             signInUI.closeButton.onClick.AddListener(signInUI.OnCloseButton);
             signInUI.signInButton = Make<Button>("signInButton", signInUI.transform);

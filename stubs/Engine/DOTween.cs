@@ -81,8 +81,8 @@ namespace DG.Tweening
 
         internal static void Clear() => tweens.Clear();
 
-        // Kills the target's tweens without completing them; the count killed
-        internal static int Kill(Transform target) => tweens.RemoveAll(t => t.target == target);
+        // Kills the target's tweens without completing them
+        internal static void Kill(Transform target) => tweens.RemoveAll(t => t.target == target);
     }
 
     public static class ShortcutExtensions
@@ -106,9 +106,9 @@ namespace DG.Tweening
             return DOTween.Add(target, duration, e => target.localEulerAngles = from + turn * e);
         }
 
-        public static int DOKill(this Transform target)
+        public static void DOKill(this Transform target)
         {
-            return DOTween.Kill(target);
+            DOTween.Kill(target);
         }
 
         private static float Short(float angle)
